@@ -1,0 +1,20 @@
+using Com.Google.Android.Gms.Common.Api;
+
+namespace Com.Google.Android.Gms.Games.Stats
+{
+	public interface Stats
+	{
+		/// <summary>
+		/// The stats arrive later through the returned PendingResult.
+		/// </summary>
+		PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
+	}
+
+    public interface Stats_LoadPlayerStatsResult: Result
+        {
+            /// <summary>
+            /// Being a Result, it also exposes the load status.
+            /// </summary>
+            PlayerStats getPlayerStats();
+        }
+}
