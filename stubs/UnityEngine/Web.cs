@@ -1,0 +1,102 @@
+// Stand-in for Unity's WWW (a real HTTP GET) and AndroidJavaObject (the phone's clock only).
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    // Starts the request at once; the frame loop waits on isDone when a coroutine yields it.
+    public class WWW
+    {
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
+
+        private volatile bool done;
+        private string failure;
+        private byte[] body;
+
+        public WWW(string url)
+        {
+            this.url = url != null && !url.Contains("://") ? "http://" + url : url;
+            Task.Run(Fetch);
+        }
+
+        public string url { get; }
+
+        public bool isDone
+        {
+            get { return done; }
+        }
+
+        // Null once done with a 2xx answer; otherwise the reason (status line or failure message).
+        public string error
+        {
+            get { return done ? failure : null; }
+        }
+
+        public byte[] bytes
+        {
+            get { return done && body != null ? body : new byte[0]; }
+        }
+
+        public string text
+        {
+            get { return Encoding.UTF8.GetString(bytes); }
+        }
+
+        private async Task Fetch()
+        {
+            try
+            {
+                using (var client = new HttpClient())
+                {
+                    client.Timeout = Timeout;
+                    using (HttpResponseMessage response = await client.GetAsync(url))
+                    {
+                        body = await response.Content.ReadAsByteArrayAsync();
+                        if (!response.IsSuccessStatusCode)
+                        {
+                            failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+                        }
+                    }
+                }
+            }
+            catch (TaskCanceledException)
+            {
+                failure = "Request timeout";
+            }
+            catch (Exception e)
+            {
+                failure = e.Message;
+            }
+            finally
+            {
+                if (failure == null && body == null)
+                {
+                    failure = "No response";
+                }
+                done = true;
+            }
+        }
+    }
+
+    public class AndroidJavaObject
+    {
+        private readonly string className;
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            this.className = className;
+        }
+
+        // Only android.os.SystemClock.elapsedRealtime: the milliseconds since this machine booted.
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            if (className == "android.os.SystemClock" && methodName == "elapsedRealtime")
+            {
+                return (T)Convert.ChangeType(Environment.TickCount64, typeof(T));
+            }
+            throw new NotSupportedException("No Android here: " + className + "." + methodName);
+        }
+    }
+}
