@@ -316,7 +316,7 @@ namespace UnityEngine
             if (wait is WaitForSeconds)
                 return Time.time >= resumeAt - 1e-5f;
             if (wait is WWW www)
-                return www.isDone;
+                www.Wait();
             return true;
         }
     }

@@ -18,7 +18,18 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url != null && !url.Contains("://") ? "http://" + url : url;
-            Task.Run(Fetch);
+            task = Task.Run(Fetch);
+        }
+
+        private readonly Task task;
+
+        /// <summary>
+        /// The frame loop waits here for a yielded request, as a real frame would last until a
+        /// loopback answer is in.
+        /// </summary>
+        internal void Wait()
+        {
+            task.Wait();
         }
 
         public string url { get; }
