@@ -26,12 +26,12 @@ public sealed class Game : IDisposable
     Commands commands;
     float finger = 540f;
 
-    public Game(bool online = false, int seed = 1, Action beforeStart = null)
+    public Game(bool online = false, int seed = 1, Action prefs = null, Action beforeStart = null)
     {
         Console.SetOut(Output);
         Online = online;
         UnityEngine.Random.InitState(seed);
-        Start(beforeStart);
+        Start(prefs, beforeStart);
     }
 
     public bool Online
@@ -49,9 +49,14 @@ public sealed class Game : IDisposable
         get { return UIManager.Instance.State; }
     }
 
-    /// <summary>Loads the scene; beforeStart runs after the load and before the first frame.</summary>
-    public void Start(Action beforeStart = null)
+    /// <summary>Loads the scene: prefs sets the saved prefs before, beforeStart runs after the load and before the first frame.</summary>
+    public void Start(Action prefs = null, Action beforeStart = null)
     {
+        Application.persistentDataPath = Data;
+        PlayerPrefs.Reload();
+        if (prefs != null)
+            prefs();
+        PlayerPrefs.Save();
         GameScene.Load(Data);
         commands = new Commands(Output);
         if (beforeStart != null)
@@ -60,10 +65,10 @@ public sealed class Game : IDisposable
     }
 
     /// <summary>Quits (the prefs are saved) and starts the game again on the same data.</summary>
-    public void Restart(Action beforeStart = null)
+    public void Restart(Action prefs = null, Action beforeStart = null)
     {
         PlayerPrefs.Save();
-        Start(beforeStart);
+        Start(prefs, beforeStart);
     }
 
     public string Do(params string[] lines)
@@ -101,7 +106,7 @@ public sealed class Game : IDisposable
     /// <summary>Plays a round and misses at the first landing: the game over screen comes up.</summary>
     public string Lose()
     {
-        return Do("tap", "drag 1080", "wait 1", "release", "wait 1");
+        return Do("tap", "drag 1080", "wait 1", "release", "wait 2");
     }
 
     public void Dispose()
