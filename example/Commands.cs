@@ -90,7 +90,7 @@ public class Commands
             var item = platform.ItemOnPlatform;
             string what = item == null ? "-" : item is Coin ? "coin" : "letter " + item.GetComponentInChildren<Text>(true).text;
             var position = platform.transform.localPosition;
-            float width = platform.GetComponentInChildren<BoxCollider>().transform.localScale.x;
+            float width = platform.GetComponentInChildren<BoxCollider>(true).transform.localScale.x;
             text.AppendLine(string.Format(CultureInfo.InvariantCulture, "platform: x {0:F2} z {1:F2} width {2:F2} item {3}", position.x, position.z, width, what));
         }
         return text.ToString();

@@ -82,10 +82,11 @@ public sealed class Game : IDisposable
         return commands.Screen();
     }
 
-    /// <summary>Leaves the first launch's hint-only menu behind, as a player's first round would.</summary>
+    /// <summary>The prefs of a game started before: the first launch's menu left, the cloud save merged.</summary>
     public static void NotFirstLaunch()
     {
         PlayerPrefs.SetInt("IsFirstPlay", 1);
+        PlayerPrefs.SetInt("IsDataLoaded", 1);
     }
 
     /// <summary>Drags towards the next platform's x plus offset, a frame at a time, for the given landings.</summary>

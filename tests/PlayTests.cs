@@ -10,7 +10,7 @@ public class PlayTests
 {
     static float Width(Platform platform)
     {
-        return platform.GetComponentInChildren<BoxCollider>().transform.localScale.x;
+        return platform.GetComponentInChildren<BoxCollider>(true).transform.localScale.x;
     }
 
     [Fact]
