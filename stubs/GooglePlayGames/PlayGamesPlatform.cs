@@ -43,11 +43,6 @@ namespace GooglePlayGames
             }
         }
 
-        /// <summary>
-        /// When false, Authenticate answers (false, error) and nobody signs in. Reset sets it true.
-        /// </summary>
-        public static bool SignInSucceeds = true;
-
         public PlayGamesClientConfiguration Configuration { get; private set; }
 
         public PlayGamesLocalUser localUser { get; private set; }
@@ -99,18 +94,17 @@ namespace GooglePlayGames
         }
 
         /// <summary>
-        /// Drops the instance with everything it kept, and lets sign-in succeed again.
+        /// Drops the instance with everything it kept.
         /// </summary>
         public static void Reset()
         {
             instance = null;
-            SignInSucceeds = true;
         }
 
         public void Authenticate(Action<bool, string> callback)
         {
-            localUser.authenticated = SignInSucceeds;
-            callback?.Invoke(SignInSucceeds, SignInSucceeds ? null : "Sign-in failed");
+            localUser.authenticated = true;
+            callback?.Invoke(true, null);
         }
 
         public void SignOut()

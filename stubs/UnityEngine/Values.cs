@@ -30,15 +30,6 @@ namespace UnityEngine
             get { return (float)Math.Sqrt(x * x + y * y); }
         }
 
-        public Vector2 normalized
-        {
-            get
-            {
-                float m = magnitude;
-                return m > 1e-5f ? new Vector2(x / m, y / m) : zero;
-            }
-        }
-
         public static Vector2 operator +(Vector2 a, Vector2 b)
         {
             return new Vector2(a.x + b.x, a.y + b.y);
@@ -173,24 +164,9 @@ namespace UnityEngine
             get { return new Vector3(0f, 0f, -1f); }
         }
 
-        public static Vector3 up
-        {
-            get { return new Vector3(0f, 1f, 0f); }
-        }
-
         public static Vector3 down
         {
             get { return new Vector3(0f, -1f, 0f); }
-        }
-
-        public static Vector3 left
-        {
-            get { return new Vector3(-1f, 0f, 0f); }
-        }
-
-        public static Vector3 right
-        {
-            get { return new Vector3(1f, 0f, 0f); }
         }
 
         public float sqrMagnitude
@@ -220,28 +196,6 @@ namespace UnityEngine
         public static float Dot(Vector3 a, Vector3 b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z;
-        }
-
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
-
-        public static float Distance(Vector3 a, Vector3 b)
-        {
-            return (a - b).magnitude;
-        }
-
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 delta = target - current;
-            float distance = delta.magnitude;
-            if (distance <= maxDistanceDelta || distance == 0f)
-            {
-                return target;
-            }
-            return current + delta / distance * maxDistanceDelta;
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b)
@@ -352,26 +306,6 @@ namespace UnityEngine
         public static Color gray
         {
             get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
-        }
-
-        public static Color red
-        {
-            get { return new Color(1f, 0f, 0f, 1f); }
-        }
-
-        public static Color green
-        {
-            get { return new Color(0f, 1f, 0f, 1f); }
-        }
-
-        public static Color blue
-        {
-            get { return new Color(0f, 0f, 1f, 1f); }
-        }
-
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
         }
 
         public static Color LerpUnclamped(Color a, Color b, float t)
@@ -506,24 +440,9 @@ namespace UnityEngine
             return (int)Math.Round(f);
         }
 
-        public static int FloorToInt(float f)
-        {
-            return (int)Math.Floor(f);
-        }
-
-        public static int CeilToInt(float f)
-        {
-            return (int)Math.Ceiling(f);
-        }
-
         public static float Sin(float f)
         {
             return (float)Math.Sin(f);
-        }
-
-        public static float Cos(float f)
-        {
-            return (float)Math.Cos(f);
         }
 
         public static float Tan(float f)
@@ -536,21 +455,7 @@ namespace UnityEngine
             return (float)Math.Pow(f, p);
         }
 
-        public static float Sqrt(float f)
-        {
-            return (float)Math.Sqrt(f);
-        }
-
         // 1 for zero and above, -1 below, as Unity's.
-        public static float Sign(float f)
-        {
-            return f >= 0f ? 1f : -1f;
-        }
-
-        public static float Repeat(float t, float length)
-        {
-            return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-        }
 
         public static bool Approximately(float a, float b)
         {
@@ -641,26 +546,6 @@ namespace UnityEngine
             this.y = y;
             this.width = width;
             this.height = height;
-        }
-
-        public float xMin
-        {
-            get { return Math.Min(x, x + width); }
-        }
-
-        public float yMin
-        {
-            get { return Math.Min(y, y + height); }
-        }
-
-        public float xMax
-        {
-            get { return Math.Max(x, x + width); }
-        }
-
-        public float yMax
-        {
-            get { return Math.Max(y, y + height); }
         }
 
         public override string ToString()

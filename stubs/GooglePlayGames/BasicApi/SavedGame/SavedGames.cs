@@ -9,7 +9,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
         TimeoutError,
         InternalError,
         AuthenticationError,
-        BadInputError,
     }
 
     public enum ConflictResolutionStrategy
@@ -71,7 +70,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
         public void OpenWithAutomaticConflictResolution(string filename, Enum source, ConflictResolutionStrategy strategy,
             Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            SavedGameRequestStatus status = Check(filename);
+            SavedGameRequestStatus status = Check();
             if (status == SavedGameRequestStatus.Success && !platform.Configuration.SavedGamesEnabled)
             {
                 status = SavedGameRequestStatus.InternalError;
@@ -82,7 +81,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
         {
-            SavedGameRequestStatus status = Check(metadata == null ? null : metadata.Filename);
+            SavedGameRequestStatus status = Check();
             byte[] data = null;
             if (status == SavedGameRequestStatus.Success && !platform.SavedGames.TryGetValue(metadata.Filename, out data))
             {
@@ -95,12 +94,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
         public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
             Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            SavedGameRequestStatus status = Check(metadata == null ? null : metadata.Filename);
-            if (status == SavedGameRequestStatus.Success && updatedBinaryData == null)
-            {
-                status = SavedGameRequestStatus.BadInputError;
-            }
-
+            SavedGameRequestStatus status = Check();
             if (status == SavedGameRequestStatus.Success)
             {
                 platform.SavedGames[metadata.Filename] = (byte[])updatedBinaryData.Clone();
@@ -109,14 +103,9 @@ namespace GooglePlayGames.BasicApi.SavedGame
             callback(status, status == SavedGameRequestStatus.Success ? metadata : null);
         }
 
-        private SavedGameRequestStatus Check(string filename)
+        private SavedGameRequestStatus Check()
         {
-            if (!platform.localUser.authenticated)
-            {
-                return SavedGameRequestStatus.AuthenticationError;
-            }
-
-            return string.IsNullOrEmpty(filename) ? SavedGameRequestStatus.BadInputError : SavedGameRequestStatus.Success;
+            return platform.localUser.authenticated ? SavedGameRequestStatus.Success : SavedGameRequestStatus.AuthenticationError;
         }
     }
 }
