@@ -28,6 +28,7 @@ public class MenuTests
             Assert.Contains("OpenedCount: 2/7", game.Do("click NewSkinOkButton"));
             game.Do("click RandomButton");
             Assert.Equal(-1, PlayerPrefs.GetInt("SelectedSkin"));
+            Assert.Equal(UIColorSelecter.Instance.dark, GameObject.Find("RandomButtonTop").GetComponent<Image>().color);
             game.Do("click Item1");
             game.Restart();
             Assert.Equal(1, PlayerPrefs.GetInt("SelectedSkin"));
@@ -62,6 +63,7 @@ public class MenuTests
             game.Do("wait 5", "click BonusOkButton");
             Assert.InRange(Game.Manager.CoinsCount, 50, 150);
             Assert.Equal(0, Game.Manager.CoinsCount % 10);
+            Assert.InRange(Game.Manager.CurrentGiftTimer, Game.Manager.settings.giftDelay - 10, Game.Manager.settings.giftDelay);
             var screen = game.Do("wait 2");
             Assert.Contains("GiftTimerText: 03:59:5", screen);
             Assert.DoesNotContain("GiftButton", screen);
@@ -201,11 +203,11 @@ public class MenuTests
             Assert.Equal(7, Game.Manager.BestScore);
             Assert.Equal(30, Game.Manager.CoinsCount);
             Assert.Equal(1, PlayerPrefs.GetInt("SkinBall 1State"));
-            game.Restart(beforeStart: () => PlayGamesPlatform.Instance.SavedGames["PlayerProgress"] = cloud);
-            Assert.Equal(30, Game.Manager.CoinsCount);
             game.Lose();
             Assert.Contains("\"highScore\":7,\"coinCount\":30", Encoding.ASCII.GetString(PlayGamesPlatform.Instance.SavedGames["PlayerProgress"]));
             Assert.Contains("\"coinCount\":30", PlayerPrefs.GetString("PlayerProgress"));
+            game.Restart(beforeStart: () => PlayGamesPlatform.Instance.SavedGames["PlayerProgress"] = cloud);
+            Assert.Equal(30, Game.Manager.CoinsCount);
         }
     }
 

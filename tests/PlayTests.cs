@@ -118,6 +118,7 @@ public class PlayTests
             game.Steer(10, 0.4f);
             int coins = Game.Manager.CoinsCount;
             Assert.True(coins >= 3);
+            Assert.Equal(Game.Manager.Platforms.Count(p => p.ItemOnPlatform is Coin), Object.FindObjectsOfType<Coin>().Length);
             Assert.Contains("NewBallCount: " + coins + "/200", game.Lose());
             Assert.Contains("MainCoins: " + coins, game.Do("click GameOverBackButton"));
         }
@@ -136,7 +137,7 @@ public class PlayTests
             Assert.InRange(progress, 1, 3);
             var letters = GameObject.Find("WordPanel").GetComponentsInChildren<Text>();
             Assert.Equal("BALL", string.Concat(letters.Select(l => l.text)));
-            Assert.Equal(1f, letters[progress - 1].color.a);
+            Assert.Equal(UIColorSelecter.Instance.sunColor, letters[progress - 1].color);
             Assert.Equal(0.85f, letters[progress].color.a, 3);
         }
     }
