@@ -324,7 +324,7 @@ namespace DG.Tweening
             return DOTween.Add(target, duration, () => from = target.color, t => target.color = Color.LerpUnclamped(from, endValue, t));
         }
 
-        public static Tweener DOFade(this Graphic target, float endValue, float duration)
+        public static Tweener DOFade(this Image target, float endValue, float duration)
         {
             float from = 1f;
             return DOTween.Add(target, duration, () => from = target.color.a, t =>
