@@ -44,7 +44,7 @@ public class Commands
                 Input.ReleaseKey(KeyCode.Escape);
                 break;
             case "wait":
-                Engine.Run(number);
+                Engine.Run(parts.Length > 1 ? number : 0f);
                 break;
             case "screen":
                 output.Write(Screen());

@@ -38,6 +38,7 @@ namespace UnityEngine
 
         public static void Frame(float deltaTime = 1f / 60f)
         {
+            Time.atEndOfFrame = false;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.frameCount++;
@@ -57,6 +58,7 @@ namespace UnityEngine
             Each(mb => mb.Send("Update"));
             Each(mb => mb.StepCoroutines(false));
             DG.Tweening.DOTween.Step(deltaTime);
+            Time.atEndOfFrame = true;
             Each(mb => mb.StepCoroutines(true));
             Input.EndFrame();
         }
@@ -308,7 +310,6 @@ namespace UnityEngine
 
         internal bool IsReady(bool endOfFrame)
         {
-            Time.atEndOfFrame = endOfFrame;
             if (wait is WaitForEndOfFrame)
                 return endOfFrame && !(atEnd && frame == Time.frameCount);
             if (endOfFrame || frame == Time.frameCount)
@@ -341,6 +342,7 @@ namespace UnityEngine
 
     public static class Time
     {
+        /// <summary>Set while the frame's WaitForEndOfFrame coroutines run.</summary>
         internal static bool atEndOfFrame;
         public static float deltaTime { get; internal set; } = 1f / 60f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
