@@ -180,7 +180,7 @@ public class PlayTests
             game.Do("tap", "wait 0.3", "back");
             Assert.Equal(MenuState.MAIN, Game.Window);
             Assert.False(Game.Manager.IsGameStarted);
-            Assert.Equal(1, UIManager.Instance.UIStack.Count);
+            Assert.Single(UIManager.Instance.UIStack);
         }
     }
 

@@ -82,7 +82,7 @@ public class RuleTests
             Assert.True(ui.settingsWindow.gameObject.activeSelf);
             ui.Back();
             Assert.Equal(MenuState.MAIN, ui.State);
-            Assert.Equal(1, ui.UIStack.Count);
+            Assert.Single(ui.UIStack);
             ui.IsBusy = true;
             ui.State = MenuState.SHOP;
             ui.Back();
