@@ -81,23 +81,16 @@ namespace UnityEngine
     {
         Material instance;
 
-        public bool enabled { get; set; } = true;
-        public Material sharedMaterial { get; set; }
-
-        /// <summary>Like Unity's: the first read makes the renderer's own copy of the shared material.</summary>
+        /// <summary>Each renderer has a material of its own until one is set on it.</summary>
         public Material material
         {
             get
             {
                 if (instance == null)
-                    instance = sharedMaterial == null ? new Material() : new Material(sharedMaterial);
+                    instance = new Material();
                 return instance;
             }
-            set
-            {
-                instance = value;
-                sharedMaterial = value;
-            }
+            set { instance = value; }
         }
     }
 
@@ -133,9 +126,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        /// <summary>The clip that PlayClipAtPoint played last (nothing here makes sound).</summary>
-        public static AudioClip lastPlayedAtPoint;
-
         public AudioClip clip { get; set; }
         public float pitch { get; set; } = 1f;
         public float volume { get; set; } = 1f;
@@ -147,14 +137,9 @@ namespace UnityEngine
             isPlaying = clip != null;
         }
 
-        public void Stop()
-        {
-            isPlaying = false;
-        }
-
+        /// <summary>Nothing here makes sound.</summary>
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
         {
-            lastPlayedAtPoint = clip;
         }
     }
 
@@ -193,7 +178,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
     }
 
     public class BoxCollider : Collider
@@ -225,7 +209,7 @@ namespace UnityEngine
             foreach (var go in Engine.objects)
             {
                 var box = go.GetComponent<BoxCollider>();
-                if (box == null || !box.enabled || !go.activeInHierarchy)
+                if (box == null || !go.activeInHierarchy)
                     continue;
                 Vector3 scale = go.transform.lossyScale;
                 Vector3 centre = go.transform.position + Vector3.Scale(scale, box.center);

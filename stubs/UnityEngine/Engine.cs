@@ -73,13 +73,8 @@ namespace UnityEngine
         /// <summary>Destroys every object and forgets the resources, tweens, input and time.</summary>
         public static void UnloadAll()
         {
-            foreach (var go in objects)
-            {
-                go.destroyed = true;
-                foreach (var c in go.components)
-                    c.destroyed = true;
-            }
-            objects.Clear();
+            foreach (var go in objects.ToArray())
+                MarkDestroyed(go);
             behaviours.Clear();
             pending.Clear();
             Errors.Clear();
@@ -137,7 +132,7 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject go, bool active)
         {
-            if (!objects.Contains(go))
+            if (go.destroyed)
                 return;
             foreach (var c in go.components.ToArray())
             {
@@ -356,20 +351,9 @@ namespace UnityEngine
         Escape = 27
     }
 
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
-    }
-
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public TouchPhase phase;
     }
 
     /// <summary>Holds the touches and released keys that the example sets for the frame.</summary>
@@ -388,11 +372,6 @@ namespace UnityEngine
             get { return touchList.Count; }
         }
 
-        public static Touch GetTouch(int index)
-        {
-            return touchList[index];
-        }
-
         public static bool GetKeyUp(KeyCode key)
         {
             return keysUp.Contains(key);
@@ -401,9 +380,8 @@ namespace UnityEngine
         /// <summary>Puts one finger at the screen point (a new touch, or the held one moved).</summary>
         public static void SetTouch(Vector2 position)
         {
-            var touch = new Touch { position = position, phase = touchList.Count == 0 ? TouchPhase.Began : TouchPhase.Moved };
             touchList.Clear();
-            touchList.Add(touch);
+            touchList.Add(new Touch { position = position });
         }
 
         /// <summary>Lifts every finger.</summary>

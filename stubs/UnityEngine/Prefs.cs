@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         private const string FileName = "prefs.json";
 
-        private static readonly object gate = new object();
         private static Dictionary<string, object> values;
 
         private static readonly JsonSerializerOptions options = new JsonSerializerOptions
@@ -87,18 +86,12 @@ namespace UnityEngine
 
         private static T Get<T>(string key, T defaultValue)
         {
-            lock (gate)
-            {
-                return Values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
-            }
+            return Values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
         }
 
         private static void Set(string key, object value)
         {
-            lock (gate)
-            {
-                Values[key] = value;
-            }
+            Values[key] = value;
         }
 
         public static int GetInt(string key, int defaultValue = 0)
@@ -133,61 +126,40 @@ namespace UnityEngine
 
         public static bool HasKey(string key)
         {
-            lock (gate)
-            {
-                return Values.ContainsKey(key);
-            }
-        }
-
-        // Forgets every value; the file changes at the next Save.
-        public static void DeleteAll()
-        {
-            lock (gate)
-            {
-                Values.Clear();
-            }
+            return Values.ContainsKey(key);
         }
 
         public static void Save()
         {
-            lock (gate)
+            var file = new PrefsFile
             {
-                var file = new PrefsFile
+                ints = new Dictionary<string, int>(),
+                floats = new Dictionary<string, float>(),
+                strings = new Dictionary<string, string>(),
+            };
+            foreach (KeyValuePair<string, object> pair in Values)
+            {
+                if (pair.Value is int i)
                 {
-                    ints = new Dictionary<string, int>(),
-                    floats = new Dictionary<string, float>(),
-                    strings = new Dictionary<string, string>(),
-                };
-                foreach (KeyValuePair<string, object> pair in Values)
-                {
-                    if (pair.Value is int i)
-                    {
-                        file.ints[pair.Key] = i;
-                    }
-                    else if (pair.Value is float f)
-                    {
-                        file.floats[pair.Key] = f;
-                    }
-                    else
-                    {
-                        file.strings[pair.Key] = (string)pair.Value;
-                    }
+                    file.ints[pair.Key] = i;
                 }
-                string path = FilePath;
-                string temp = path + ".tmp";
-                File.WriteAllText(temp, JsonSerializer.Serialize(file, options));
-                File.Move(temp, path, true);
+                else if (pair.Value is float f)
+                {
+                    file.floats[pair.Key] = f;
+                }
+                else
+                {
+                    file.strings[pair.Key] = (string)pair.Value;
+                }
             }
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(file, options));
         }
 
         // Not Unity's: drops the in-memory values so the next read loads the file again (used
         // when persistentDataPath changes).
         public static void Reload()
         {
-            lock (gate)
-            {
-                values = null;
-            }
+            values = null;
         }
     }
 
@@ -238,11 +210,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message)
-        {
-            Console.WriteLine(message);
-        }
-
-        public static void LogWarning(object message)
         {
             Console.WriteLine(message);
         }

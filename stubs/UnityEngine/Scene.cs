@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         public static Object FindObjectOfType(Type type)
         {
-            foreach (var go in Engine.objects.ToArray())
+            foreach (var go in Engine.objects)
                 if (go.activeInHierarchy)
                     foreach (var c in go.components)
                         if (type.IsInstanceOfType(c) && !c.destroyed)
@@ -37,13 +37,6 @@ namespace UnityEngine
         {
             if (obj is GameObject go)
                 Engine.DestroyObject(go);
-            else if (obj is Component c && !(c is Transform))
-            {
-                if (c is MonoBehaviour mb && mb.awoken && c.gameObject.activeInHierarchy)
-                    mb.Send("OnDisable");
-                c.destroyed = true;
-                c.gameObject.components.Remove(c);
-            }
             else if (obj != null)
                 obj.destroyed = true;
         }
@@ -68,11 +61,6 @@ namespace UnityEngine
             }
             Engine.Register(clone);
             return (T)map[original];
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null);
         }
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
@@ -203,14 +191,6 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components)
-                if (type.IsInstanceOfType(c))
-                    return c;
-            return null;
-        }
-
         public T GetComponent<T>()
         {
             foreach (var c in components)
@@ -282,11 +262,6 @@ namespace UnityEngine
             set { owner.tag = value; }
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
@@ -329,11 +304,6 @@ namespace UnityEngine
         {
             get { return parentValue; }
             set { SetParent(value); }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
         }
 
         public Transform GetChild(int index)
@@ -390,7 +360,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get; set; }
-        public Vector2 sizeDelta { get; set; }
     }
 
     public class Behaviour : Component

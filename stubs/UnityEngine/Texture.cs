@@ -29,11 +29,6 @@ namespace UnityEngine
 
         public int height { get; }
 
-        public Color[] GetPixels()
-        {
-            return (Color[])pixels.Clone();
-        }
-
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             if (x < 0 || y < 0 || blockWidth < 0 || blockHeight < 0 ||
@@ -58,22 +53,6 @@ namespace UnityEngine
                     width + " x " + height + " texture");
             }
             Array.Copy(colors, pixels, pixels.Length);
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height)
-            {
-                pixels[y * width + x] = color;
-            }
-        }
-
-        // Coordinates outside the texture are clamped to its edge.
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return pixels[y * width + x];
         }
 
         public void Apply()
@@ -231,17 +210,9 @@ namespace UnityEngine
             get { return rect; }
         }
 
-        // In pixels from the rect's bottom-left corner; Create takes it as a fraction of the rect.
-        public Vector2 pivot { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite
-            {
-                texture = texture,
-                rect = rect,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-            };
+            return new Sprite { texture = texture, rect = rect };
         }
     }
 }

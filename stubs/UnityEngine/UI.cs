@@ -18,11 +18,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         public void Invoke()
         {
             foreach (var call in listeners.ToArray())
@@ -82,11 +77,6 @@ namespace UnityEngine.UI
             get { return m_Material ?? defaultMaterial; }
             set { m_Material = value; }
         }
-
-        public RectTransform rectTransform
-        {
-            get { return transform as RectTransform; }
-        }
     }
 
     public class Text : Graphic
@@ -106,7 +96,6 @@ namespace UnityEngine.UI
         }
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-        public bool interactable { get; set; } = true;
 
         protected virtual void Awake()
         {
@@ -122,7 +111,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && IsLive)
+            if (IsLive)
                 onClick.Invoke();
         }
     }
