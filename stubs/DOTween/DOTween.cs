@@ -242,6 +242,18 @@ namespace DG.Tweening
             return DOTween.Add(target, duration, () => { from = get(); to = end(from); }, t => set(from + (to - from) * t));
         }
 
+        /// <summary>Moves one axis (0 x, 1 y) to endValue; the other axes keep whatever they are at each step.</summary>
+        static Tweener Axis(object target, float duration, Func<Vector3> get, Action<Vector3> set, int axis, float endValue)
+        {
+            float from = 0f;
+            return DOTween.Add(target, duration, () => from = get()[axis], t =>
+            {
+                Vector3 v = get();
+                v[axis] = from + (endValue - from) * t;
+                set(v);
+            });
+        }
+
         public static int DOKill(this Component target, bool complete = false)
         {
             return DOTween.Kill(target, complete);
@@ -259,17 +271,17 @@ namespace DG.Tweening
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
-            return Vector(target, duration, () => target.position, v => target.position = new Vector3(v.x, target.position.y, target.position.z), v => new Vector3(endValue, v.y, v.z));
+            return Axis(target, duration, () => target.position, v => target.position = v, 0, endValue);
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return Vector(target, duration, () => target.position, v => target.position = new Vector3(target.position.x, v.y, target.position.z), v => new Vector3(v.x, endValue, v.z));
+            return Axis(target, duration, () => target.position, v => target.position = v, 1, endValue);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return Vector(target, duration, () => target.localPosition, v => target.localPosition = new Vector3(target.localPosition.x, v.y, target.localPosition.z), v => new Vector3(v.x, endValue, v.z));
+            return Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 1, endValue);
         }
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
@@ -295,7 +307,7 @@ namespace DG.Tweening
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return Vector(target, duration, () => target.localScale, v => target.localScale = new Vector3(target.localScale.x, v.y, target.localScale.z), v => new Vector3(v.x, endValue, v.z));
+            return Axis(target, duration, () => target.localScale, v => target.localScale = v, 1, endValue);
         }
 
         public static Tweener DOShakeScale(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool fadeOut = true)
@@ -310,12 +322,12 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            return Vector(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = new Vector2(v.x, target.anchoredPosition.y), v => new Vector3(endValue, v.y));
+            return Axis(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = v, 0, endValue);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            return Vector(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = new Vector2(target.anchoredPosition.x, v.y), v => new Vector3(v.x, endValue));
+            return Axis(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = v, 1, endValue);
         }
 
         public static Tweener DOColor(this Material target, Color endValue, float duration)
