@@ -27,9 +27,6 @@ public class UIColoredHover : MonoBehaviour
 
     public void UpdateColor()
     {
-        var selecter = UIColorSelecter.Instance;
-        Color color = isInverse ? selecter.dark : selecter.State == ColorState.MOON ? selecter.moonColor : selecter.sunColor;
-        color.a = Image.color.a;
-        Image.color = color;
+        Image.color = UIColoredText.ThemeColor(isInverse, Image.color.a);
     }
 }

@@ -39,10 +39,19 @@ public class UIColoredText : MonoBehaviour
 
     public void UpdateColor()
     {
+        Label.color = ThemeColor(isInverse, Label.color.a);
+    }
+
+    /// <summary>
+    /// sunColor in SUN, moonColor in MOON, or dark when inverse, with the given alpha; UIColoredHover
+    /// colours by the same rule.
+    /// </summary>
+    public static Color ThemeColor(bool isInverse, float alpha)
+    {
         var selecter = UIColorSelecter.Instance;
         Color color = isInverse ? selecter.dark : selecter.State == ColorState.MOON ? selecter.moonColor : selecter.sunColor;
-        color.a = Label.color.a;
-        Label.color = color;
+        color.a = alpha;
+        return color;
     }
 
     public void SetAlpha(float alpha)
