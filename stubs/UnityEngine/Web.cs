@@ -1,27 +1,22 @@
 // Stand-in for Unity's WWW (a real HTTP GET) and AndroidJavaObject (the phone's clock only).
 using System;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    // Starts the request at once; the frame loop waits on isDone when a coroutine yields it.
+    // Starts the request at once; the frame loop waits on it when a coroutine yields it.
     public class WWW
     {
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
 
-        private volatile bool done;
+        private readonly Task task;
         private string failure;
-        private byte[] body;
 
         public WWW(string url)
         {
-            this.url = url != null && !url.Contains("://") ? "http://" + url : url;
-            task = Task.Run(Fetch);
+            task = Task.Run(() => Fetch(url.Contains("://") ? url : "http://" + url));
         }
-
-        private readonly Task task;
 
         /// <summary>
         /// The frame loop waits here for a yielded request, as a real frame would last until a
@@ -32,30 +27,18 @@ namespace UnityEngine
             task.Wait();
         }
 
-        public string url { get; }
-
         public bool isDone
         {
-            get { return done; }
+            get { return task.IsCompleted; }
         }
 
         // Null once done with a 2xx answer; otherwise the reason (status line or failure message).
         public string error
         {
-            get { return done ? failure : null; }
+            get { return isDone ? failure : null; }
         }
 
-        public byte[] bytes
-        {
-            get { return done && body != null ? body : new byte[0]; }
-        }
-
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(bytes); }
-        }
-
-        private async Task Fetch()
+        private async Task Fetch(string url)
         {
             try
             {
@@ -64,7 +47,6 @@ namespace UnityEngine
                     client.Timeout = Timeout;
                     using (HttpResponseMessage response = await client.GetAsync(url))
                     {
-                        body = await response.Content.ReadAsByteArrayAsync();
                         if (!response.IsSuccessStatusCode)
                         {
                             failure = (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -79,14 +61,6 @@ namespace UnityEngine
             catch (Exception e)
             {
                 failure = e.Message;
-            }
-            finally
-            {
-                if (failure == null && body == null)
-                {
-                    failure = "No response";
-                }
-                done = true;
             }
         }
     }
