@@ -93,13 +93,14 @@ public class WordWidget : UIWidget
             // The cooldown is stored as a due time in UpTime seconds.
             GameManager.Instance.CurrentWordTimer = upTime + GameManager.Instance.settings.wordDelay;
 
+            UIManager.Instance.CurrentBonus += GameManager.Instance.CurrentWord.Length * GameManager.Instance.settings.letterCost;
+
             GameManager.Instance.CurrentWordNumber++;
            
-            // The word number moves on before OnShow and the bonus sum, so both use the next
-            // word's state and length.
+            // The bonus is summed from the claimed word before the word number moves on; OnShow
+            // then shows the next word's state.
             OnShow();
             
-            UIManager.Instance.CurrentBonus += GameManager.Instance.CurrentWord.Length * GameManager.Instance.settings.letterCost;
             UIManager.Instance.State = MenuState.OPEN_BONUS;
         }
     }

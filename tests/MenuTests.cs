@@ -73,15 +73,14 @@ public class MenuTests
     [Fact]
     public void Word_FinishedWordClaimed_NextWordAndItsCountdown()
     {
-        using (var game = new Game(prefs: () => PlayerPrefs.SetInt("CurrentWordProgress", 4)))
+        using (var game = new Game(prefs: () => { PlayerPrefs.SetInt("CurrentWord", 2); PlayerPrefs.SetInt("CurrentWordProgress", 4); }))
         {
             var screen = game.Lose();
             Assert.Contains("WordAward: +80", screen);
             Assert.True(GameObject.Find("WordCross").activeInHierarchy);
             game.Do("click WordButton", "wait 5", "click BonusOkButton");
             Assert.Equal(80, Game.Manager.CoinsCount);
-            Assert.Equal(1, Game.Manager.CurrentWordNumber);
-            Assert.Equal("JUMP", Game.Manager.CurrentWord);
+            Assert.Equal("COMBO", Game.Manager.CurrentWord);
             screen = game.Do("wait 1");
             Assert.Contains("WordLetter0: ?", screen);
             Assert.Contains("WordTimerText: 00:04:5", screen);
