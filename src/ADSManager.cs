@@ -31,6 +31,7 @@ public class ADSManager : Singleton<ADSManager> {
 
 		yield return www;
 		result.Invoke (www.error == null);
+		www.Dispose ();
 		yield return null;
 	}
 

@@ -439,7 +439,9 @@ public class GameManager : Singleton<GameManager>
                     if (UnityEngine.Random.value < settings.letterRate)
                     {
                         // There is only one letter object, so placing it here moves it off any
-                        // earlier platform.
+                        // earlier platform, which then no longer holds it.
+                        if (letter.parrent != null && letter.parrent.ItemOnPlatform == letter)
+                            letter.parrent.ItemOnPlatform = null;
                         letter.transform.SetParent(p.ThisTransform);
                         letter.parrent = p;
                         letter.Init(CurrentWord[CurrentWordProgress]);

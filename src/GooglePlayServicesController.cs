@@ -273,6 +273,8 @@ public class GooglePlayServicesController : Singleton<GooglePlayServicesControll
 
     public void LoadLocal()
     {
+        // Local data replaces the progress in memory, so loading it again counts its coins once.
+        CloudVariables.CurrentProgress = new CloudVariables();
         CloudVariables.CurrentProgress.Load(PlayerPrefs.GetString(SAVE_NAME));
         Debug.Log("Loaded");
         Debug.Log(PlayerPrefs.GetString(SAVE_NAME));
@@ -357,8 +359,8 @@ public class GooglePlayServicesController : Singleton<GooglePlayServicesControll
                 if(status == SavedGameRequestStatus.Success)
                 {
                     string stringData = CloudVariables.CurrentProgress.ToString();
-                    // Local storage is written before the cloud commit, so a failed commit still
-                    // keeps the progress on the device.
+                    // Local storage is written before the cloud commit, so a failed commit, like a
+                    // failed open, still keeps the progress on the device.
                     SaveLocal();
 
                     // Encoded as ASCII on both read and write; these two must change together.
@@ -375,6 +377,10 @@ public class GooglePlayServicesController : Singleton<GooglePlayServicesControll
                                 Debug.Log("Saving error.");
                             }
                         });
+                }
+                else
+                {
+                    SaveLocal();
                 }
             });
         }

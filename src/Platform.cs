@@ -225,7 +225,7 @@ public class Platform : MonoBehaviour
 
 
         if (isComboAnim)
-            isComboAnim = true;
+            Platform.isComboAnim = true;
 
         for (int i = 0; i < planes.Length; i++)
         {
@@ -254,7 +254,7 @@ public class Platform : MonoBehaviour
                     }, controller.settings.planeScaleMin, 0.2f).SetDelay(0.5f);
 
                     if (isComboAnim)
-                        isComboAnim = false;
+                        Platform.isComboAnim = false;
                 });
         else
             for (int i = 0; i < count; i++)
@@ -278,7 +278,7 @@ public class Platform : MonoBehaviour
                     }, controller.settings.planeScaleMin, 0.2f).SetDelay(0.5f);
 
                     if (isComboAnim)
-                        isComboAnim = false;
+                        Platform.isComboAnim = false;
                 });
             }
     }

@@ -4,7 +4,7 @@ public class TimerManager : Singleton<TimerManager> {
 	public long UpTime {
 		get {
 			long milisec;
-			AndroidJavaObject clock = new AndroidJavaObject("android.os.SystemClock");
+			AndroidJavaClass clock = new AndroidJavaClass("android.os.SystemClock");
 			// elapsedRealtime is in milliseconds and includes deep sleep; multiplying by 0.001
 			// gives seconds, so 12345678 ms becomes 12346. The float product and int rounding lose
 			// precision on long uptimes.

@@ -270,7 +270,11 @@ public class UIGameOverWindow : UIWindow
     {
         yield return new WaitForEndOfFrame();
         // ReadPixels copies from the current render target, so it has to run after
-        // WaitForEndOfFrame.
+        // WaitForEndOfFrame. The last game over's texture and sprite are released first.
+        if (ScreenShot != null)
+            Destroy(ScreenShot);
+        if (scrImage.sprite != null)
+            Destroy(scrImage.sprite);
         ScreenShot= new Texture2D((int)ballRect.width, (int)ballRect.height);
         ScreenShot.ReadPixels(ballRect, 0, 0);
 

@@ -119,8 +119,8 @@ public class WordWidget : UIWidget
         {
             isTimerOn = false;
             wordCoin.gameObject.SetActive(true);
-            wordTimerText.gameObject.SetActive(false);
-            // Rebuilds the panel once the cooldown ends; the timer text stays hidden after that.
+            wordTimer.gameObject.SetActive(false);
+            // Rebuilds the panel once the cooldown ends; a later cooldown shows the timer again.
             OnShow();
         }
     }

@@ -84,6 +84,15 @@ public class MenuTests
             screen = game.Do("wait 1");
             Assert.Contains("WordLetter0: ?", screen);
             Assert.Contains("WordTimerText: 00:04:5", screen);
+
+            // The countdown ends; the next word's cooldown shows its timer again.
+            Game.Manager.CurrentWordTimer = (int)TimerManager.Instance.UpTime - 1;
+            game.Do("wait 300");
+            Game.Manager.CurrentWordProgress = 5;
+            game.Do("click GameOverBackButton", "wait 1");
+            game.Lose();
+            game.Do("click WordButton", "wait 5", "click BonusOkButton");
+            Assert.Contains("WordTimerText: 00:04:5", game.Do("wait 1"));
         }
     }
 
@@ -207,6 +216,13 @@ public class MenuTests
             Assert.Contains("\"coinCount\":30", PlayerPrefs.GetString("PlayerProgress"));
             game.Restart(beforeStart: () => PlayGamesPlatform.Instance.SavedGames["PlayerProgress"] = cloud);
             Assert.Equal(30, Game.Manager.CoinsCount);
+            Assert.Equal(30, GooglePlayServicesController.CloudVariables.CurrentProgress.coinCount);
+
+            // The cloud save cannot be opened: the progress is still kept on the device.
+            PlayGamesPlatform.InitializeInstance(new GooglePlayGames.BasicApi.PlayGamesClientConfiguration.Builder().Build());
+            Game.Manager.CoinsCount = 45;
+            game.Lose();
+            Assert.Contains("\"coinCount\":45", PlayerPrefs.GetString("PlayerProgress"));
         }
     }
 

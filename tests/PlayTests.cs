@@ -139,6 +139,13 @@ public class PlayTests
             Assert.Equal("BALL", string.Concat(letters.Select(l => l.text)));
             Assert.Equal(UIColorSelecter.Instance.sunColor, letters[progress - 1].color);
             Assert.Equal(0.85f, letters[progress].color.a, 3);
+
+            // A letter left on a later platform moves to the next round's first platform and stays there.
+            game.Lose();
+            game.Do("click GameOverBackButton", "wait 1", "tap");
+            game.Steer(5);
+            game.Lose();
+            Assert.Contains("item letter", game.Do("click GameOverBackButton"));
         }
     }
 
@@ -199,6 +206,13 @@ public class PlayTests
             var png = File.ReadAllBytes(Path.Combine(game.Data, "Screens", "Screen1.png"));
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
             Assert.Equal(MenuState.GAME_OVER, Game.Window);
+
+            // The next game over's screenshot replaces this one, which is released.
+            var first = UIGameOverWindow.ScreenShot;
+            game.Do("click GameOverBackButton", "wait 1");
+            game.Lose();
+            Assert.True(first == null);
+            Assert.NotNull(UIGameOverWindow.ScreenShot);
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW (a real HTTP GET) and AndroidJavaObject (the phone's clock only).
+// Stand-in for Unity's WWW (a real HTTP GET) and AndroidJavaObject/AndroidJavaClass (the phone's clock only).
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 namespace UnityEngine
 {
     // Starts the request at once; the frame loop waits on it when a coroutine yields it.
-    public class WWW
+    public class WWW : IDisposable
     {
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
 
@@ -38,6 +38,11 @@ namespace UnityEngine
             get { return isDone ? failure : null; }
         }
 
+        // The client and its answer are released when the request ends; nothing is left to free.
+        public void Dispose()
+        {
+        }
+
         private async Task Fetch(string url)
         {
             try
@@ -67,11 +72,16 @@ namespace UnityEngine
 
     public class AndroidJavaObject
     {
-        private readonly string className;
+        protected string className;
 
+        // No Java object can be made here; on the phone SystemClock has no public constructor either.
         public AndroidJavaObject(string className, params object[] args)
         {
-            this.className = className;
+            throw new NotSupportedException("No Android here: new " + className);
+        }
+
+        protected AndroidJavaObject()
+        {
         }
 
         // Only android.os.SystemClock.elapsedRealtime: the milliseconds since this machine booted.
@@ -82,6 +92,15 @@ namespace UnityEngine
                 return (T)Convert.ChangeType(Environment.TickCount64, typeof(T));
             }
             throw new NotSupportedException("No Android here: " + className + "." + methodName);
+        }
+    }
+
+    // A Java class, for its static members.
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className)
+        {
+            this.className = className;
         }
     }
 }
