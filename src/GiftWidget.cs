@@ -18,8 +18,8 @@ public class GiftWidget : UIWidget
 
     public override bool IsEnabled
     {
-        // The timer holds a due time rather than a remaining time, since it is set to UpTime plus
-        // the delay when claimed.
+        // The timer is set to a due time (UpTime plus the delay when claimed) and reads as the
+        // seconds left, 0 once it has passed.
         get { return GameManager.Instance.CurrentGiftTimer <= 0; }
     }
 
