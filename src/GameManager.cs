@@ -439,9 +439,8 @@ public class GameManager : Singleton<GameManager>
                     if (UnityEngine.Random.value < settings.letterRate)
                     {
                         // There is only one letter object, so placing it here moves it off any
-                        // earlier platform, which then no longer holds it.
-                        if (letter.parrent != null && letter.parrent.ItemOnPlatform == letter)
-                            letter.parrent.ItemOnPlatform = null;
+                        // earlier platform; hiding it first takes it off that platform's item.
+                        letter.Hide();
                         letter.transform.SetParent(p.ThisTransform);
                         letter.parrent = p;
                         letter.Init(CurrentWord[CurrentWordProgress]);
