@@ -16,7 +16,7 @@ public class Ball : MonoBehaviour
 
     private void Awake()
     {
-        controller = Singleton<GameManager>.Instance;
+        controller = GameManager.Instance;
     }
 
     public void StartBall()
@@ -54,7 +54,7 @@ public class Ball : MonoBehaviour
         var settings = controller.settings;
         // Platforms come on by Speed each frame (Platform.Update), and one hop spans stepZ of that.
         distance += controller.Speed;
-        targetX += Singleton<TapCatcher>.Instance.DeltaX;
+        targetX += TapCatcher.Instance.DeltaX;
         var pos = transform.localPosition;
         pos.x = Mathf.Lerp(pos.x, targetX, settings.moveSmooth);
         if (distance >= settings.stepZ)

@@ -133,7 +133,7 @@ public class GameManager : Singleton<GameManager>
     {
         get
         {
-            var currentTime = (int)Singleton<TimerManager>.Instance.UpTime;
+            var currentTime = (int)TimerManager.Instance.UpTime;
             var oldTime = PlayerPrefs.GetInt("LastGift", -1);
             // The stored value is an absolute UpTime deadline, and the getter returns the seconds
             // left; a missing or passed deadline reads as 0. A deadline further out than giftDelay
@@ -157,7 +157,7 @@ public class GameManager : Singleton<GameManager>
     {
         get
         {
-            var currentTime = (int)Singleton<TimerManager>.Instance.UpTime;
+            var currentTime = (int)TimerManager.Instance.UpTime;
             var oldTime = PlayerPrefs.GetInt("LastWord", -1);
             // Same deadline rule as the gift timer, using wordDelay.
             if (oldTime == -1 || oldTime < currentTime)

@@ -399,8 +399,8 @@ public class GooglePlayServicesController : Singleton<GooglePlayServicesControll
 
     private void UpdateUI()
     {
-        Singleton<GameManager>.Instance.BestScore = CloudVariables.CurrentProgress.highScore;
-        Singleton<GameManager>.Instance.CoinsCount = CloudVariables.CurrentProgress.coinCount;
+        GameManager.Instance.BestScore = CloudVariables.CurrentProgress.highScore;
+        GameManager.Instance.CoinsCount = CloudVariables.CurrentProgress.coinCount;
 
         for (int i = 0; i < CloudVariables.CurrentProgress.skins.Length; i++)
         {
@@ -408,6 +408,6 @@ public class GooglePlayServicesController : Singleton<GooglePlayServicesControll
             PlayerPrefs.SetInt(string.Format("SkinBall {0}State", (i + 1)), CloudVariables.CurrentProgress.skins[i] ? 1 : 0);
         }
 
-        UpdateLeaderboard(Singleton<GameManager>.Instance.BestScore);
+        UpdateLeaderboard(GameManager.Instance.BestScore);
     }
 }

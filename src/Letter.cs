@@ -18,8 +18,8 @@ public class Letter : Collectable
     public override void Collect()
     {
         // CurrentWordProgress fires onLetterCollect, which shows the word panel.
-        Singleton<GameManager>.Instance.CurrentWordProgress++;
-        Singleton<AudioManager>.Instance.PlaySound("Letter");
+        GameManager.Instance.CurrentWordProgress++;
+        AudioManager.Instance.PlaySound("Letter");
         Hide();
     }
 }

@@ -61,7 +61,7 @@ public class Platform : MonoBehaviour
     {
         rend = basePart.GetComponent<MeshRenderer>();
         crossRend = cross.GetComponent<MeshRenderer>();
-        controller = Singleton<GameManager>.Instance;
+        controller = GameManager.Instance;
         ThisTransform = transform;
         // These statics are overwritten by every instance, always from the same settings.
         defaultPlaneScale = new Vector3(controller.settings.planeScaleMin, 0, controller.settings.planeScaleMin);
@@ -69,7 +69,7 @@ public class Platform : MonoBehaviour
         // Computed once for all platforms. shrineCenterScale is never assigned, so a hidden centre
         // scales to zero.
         if (expandCenterScale == Vector3.zero)
-            expandCenterScale = new Vector2(Singleton<GameManager>.Instance.settings.centerRadius, Singleton<GameManager>.Instance.settings.centerRadius) * 100;
+            expandCenterScale = new Vector2(GameManager.Instance.settings.centerRadius, GameManager.Instance.settings.centerRadius) * 100;
         t = new Tweener[planes.Length];
 
     }
@@ -120,7 +120,7 @@ public class Platform : MonoBehaviour
     public void HitByBall(Transform ball)
     {
 
-        Singleton<AudioManager>.Instance.PlaySound("Hit");
+        AudioManager.Instance.PlaySound("Hit");
 
         controller.Score++;
 
@@ -131,7 +131,7 @@ public class Platform : MonoBehaviour
 
             // The note uses the combo before the increment. Combo 9 plays degree 2 of octave 1,
             // index 16.
-            Singleton<AudioManager>.Instance.PlaySound(notes.Pitch(controller.ComboCount % 7, controller.ComboCount / 7), "Accept");
+            AudioManager.Instance.PlaySound(notes.Pitch(controller.ComboCount % 7, controller.ComboCount / 7), "Accept");
 
             // Capping combo at 30 keeps the note index in range: 30 gives degree 2, octave 4,
             // index 52, the last entry.
@@ -152,13 +152,13 @@ public class Platform : MonoBehaviour
             if (controller.ComboCount >= 8)
             {
                 if (controller.ComboCount >= 8)
-                    Singleton<GooglePlayServicesController>.Instance.UpdateAchievement("YOUR_ACHIEVEMENT_ID_1", 100);
+                    GooglePlayServicesController.Instance.UpdateAchievement("YOUR_ACHIEVEMENT_ID_1", 100);
                 if (controller.ComboCount >= 15)
-                    Singleton<GooglePlayServicesController>.Instance.UpdateAchievement("YOUR_ACHIEVEMENT_ID_2", 100);
+                    GooglePlayServicesController.Instance.UpdateAchievement("YOUR_ACHIEVEMENT_ID_2", 100);
                 if (controller.ComboCount >= 22)
-                    Singleton<GooglePlayServicesController>.Instance.UpdateAchievement("YOUR_ACHIEVEMENT_ID_3", 100);
+                    GooglePlayServicesController.Instance.UpdateAchievement("YOUR_ACHIEVEMENT_ID_3", 100);
                 if (controller.ComboCount >= 29)
-                    Singleton<GooglePlayServicesController>.Instance.UpdateAchievement("YOUR_ACHIEVEMENT_ID_4", 100);
+                    GooglePlayServicesController.Instance.UpdateAchievement("YOUR_ACHIEVEMENT_ID_4", 100);
             }
 
             controller.SetCentersVisible(false);

@@ -33,7 +33,7 @@ public class UIOpenBonusWindow : UIWindow {
 
 	private void Awake() {
 		// A tap anywhere skips the animation only while the menu state is OPEN_BONUS.
-		Singleton<TapCatcher>.Instance.onTap += () => {
+		TapCatcher.Instance.onTap += () => {
 			if (Controller.State == MenuState.OPEN_BONUS) {
 				Skip();
 			}
@@ -44,11 +44,11 @@ public class UIOpenBonusWindow : UIWindow {
 		// Credits whatever the tick loop or Skip has not yet paid, such as the remainder when the
 		// award is not a multiple of ten.
 		if (count > 0) {
-			Singleton<GameManager>.Instance.CoinsCount += count;
+			GameManager.Instance.CoinsCount += count;
 			count = 0;
 		}
-		Singleton<AudioManager>.Instance.PlaySound("Tap");
-		Singleton<UIManager>.Instance.Back(false);
+		AudioManager.Instance.PlaySound("Tap");
+		UIManager.Instance.Back(false);
 	}
 
 	public override void Show() {
@@ -143,16 +143,16 @@ public class UIOpenBonusWindow : UIWindow {
 		// opens at 2.25 s, coins burst at 2.75 s, and payout starts 1.6 s later.
 		box.GetComponent<RectTransform>().DOAnchorPosY(0.0f, 1.5f, false).SetEase(Ease.OutElastic);
 		yield return new WaitForSeconds(0.5f);
-		Singleton<AudioManager>.Instance.PlaySound("Hit");
+		AudioManager.Instance.PlaySound("Hit");
 
 		yield return new WaitForSeconds(0.5f);
-		Singleton<AudioManager>.Instance.PlaySound("Hit");
+		AudioManager.Instance.PlaySound("Hit");
 
 		yield return new WaitForSeconds(0.5f);
 		box.transform.DOShakeScale(0.75f, new Vector2(0.1f, 0.1f), 10, 90, true);
 
 		yield return new WaitForSeconds(0.75f);
-		Singleton<AudioManager>.Instance.PlaySound(Random.Range(0.8f, 1.2f), "Tap");
+		AudioManager.Instance.PlaySound(Random.Range(0.8f, 1.2f), "Tap");
 		confetti.Play();
 
 		awardText.gameObject.SetActive(true);
@@ -173,13 +173,13 @@ public class UIOpenBonusWindow : UIWindow {
 		// OnOkClick. Below 10 the step is 0 and nothing is paid here.
 		int step = count / 10;
 		for (int i = 0; i < 10; i ++) {
-			Singleton<AudioManager>.Instance.PlaySound(Random.Range(0.8f, 1.2f), "Coin");
+			AudioManager.Instance.PlaySound(Random.Range(0.8f, 1.2f), "Coin");
 
 			if (count >= step) {
-				Singleton<GameManager>.Instance.CoinsCount += step;
+				GameManager.Instance.CoinsCount += step;
 				count -= step;
 			} else {
-				Singleton<GameManager>.Instance.CoinsCount += count;
+				GameManager.Instance.CoinsCount += count;
 				count = 0;
 			}
 
@@ -189,9 +189,9 @@ public class UIOpenBonusWindow : UIWindow {
 		// The video offer appears only after the first bonus, not after the one the video itself
 		// grants.
 		if (isSequence == false) {
-			Singleton<ADSManager>.Instance.CheckConnection(result => {
+			ADSManager.Instance.CheckConnection(result => {
 				if (result) {
-					Singleton<AudioManager>.Instance.PlaySound(Random.Range(0.8f, 1.2f), "Tap");
+					AudioManager.Instance.PlaySound(Random.Range(0.8f, 1.2f), "Tap");
 					videoPanel.SetActive(true);
 					awardText.GetComponent<RectTransform>().DOAnchorPosY(60.0f, 0.3f);
 				}
@@ -208,7 +208,7 @@ public class UIOpenBonusWindow : UIWindow {
 			return;
 		}
 
-		Singleton<AudioManager>.Instance.PlaySound("Tap");
+		AudioManager.Instance.PlaySound("Tap");
 
 		if (showCoroutine != null) {
 			StopCoroutine(showCoroutine);
@@ -232,13 +232,13 @@ public class UIOpenBonusWindow : UIWindow {
 		boxLines.color = Color.clear;
 		okButton.DOAnchorPosY(100.0f, 0.5f);
 
-		Singleton<GameManager>.Instance.CoinsCount += count;
+		GameManager.Instance.CoinsCount += count;
 		count = 0;
 	}
 
 	public void OnVideoButtonClick() {
-		Singleton<AudioManager>.Instance.PlaySound("Tap");
-		Singleton<ADSManager>.Instance.ShowRewardedVideo(() => {
+		AudioManager.Instance.PlaySound("Tap");
+		ADSManager.Instance.ShowRewardedVideo(() => {
 			ResetWindow();
 			// The reward is 20, 40, 60, 80 or 100 coins, since the int Random.Range upper bound of
 			// 6 is exclusive. Passing true keeps the video offer from coming back.

@@ -16,7 +16,7 @@ public class UIScreenShotWindow : UIWindow {
 
 		gameObject.SetActive(true);
 
-		scoreText.text = Singleton<GameManager>.Instance.Score.ToString();
+		scoreText.text = GameManager.Instance.Score.ToString();
 
 		border.anchoredPosition = Vector2.zero;
 		// Random tilt of up to 10 degrees either way.

@@ -27,7 +27,7 @@ public class UIShopWindow : UIWindow {
 
 	private void Awake() {
 		// In random mode every game start picks a fresh random skin.
-		Singleton<GameManager>.Instance.onStart += () => {
+		GameManager.Instance.onStart += () => {
 			if (selectedItem == -1) {
 				SelectRandom();
 			}
@@ -42,7 +42,7 @@ public class UIShopWindow : UIWindow {
 		SelectItem(selectedItem);
 
 		if (selectedItem != -1) {
-			Singleton<GameManager>.Instance.SetSkin(items[selectedItem].Skin);
+			GameManager.Instance.SetSkin(items[selectedItem].Skin);
 		} else {
 			SelectRandom();
 		}
@@ -51,10 +51,10 @@ public class UIShopWindow : UIWindow {
 	public override void Show() {
 		base.Show();
 
-		Singleton<GameManager>.Instance.holder.DOKill();
-		Singleton<GameManager>.Instance.holder.DORotate(new Vector3(-45.0f, 0.0f, 0.0f), 0.5f);
+		GameManager.Instance.holder.DOKill();
+		GameManager.Instance.holder.DORotate(new Vector3(-45.0f, 0.0f, 0.0f), 0.5f);
 		// Height scales with the aspect ratio; e.g. 1080×1920 gives 1.6 × 0.5625 / 0.6 = 1.5.
-		Singleton<GameManager>.Instance.holder.DOMoveY(1.6f * ((float)Screen.width / Screen.height) / 0.6f, 0.5f);
+		GameManager.Instance.holder.DOMoveY(1.6f * ((float)Screen.width / Screen.height) / 0.6f, 0.5f);
 
 		Camera.main.transform.DOKill();
 		Camera.main.transform.DOMoveX(0.0f, 0.5f);
@@ -64,12 +64,12 @@ public class UIShopWindow : UIWindow {
 		base.Hide();
 
 		// Returns the holder to the menu pose after the shop view.
-		Singleton<GameManager>.Instance.holder.DORotate(new Vector3(-25.0f, 0.0f, 0.0f), 0.5f);
-		Singleton<GameManager>.Instance.holder.DOMoveY(-0.3f, 0.5f);
+		GameManager.Instance.holder.DORotate(new Vector3(-25.0f, 0.0f, 0.0f), 0.5f);
+		GameManager.Instance.holder.DOMoveY(-0.3f, 0.5f);
 	}
 
 	public void OnRandomClick() {
-		Singleton<AudioManager>.Instance.PlaySound("Tap");
+		AudioManager.Instance.PlaySound("Tap");
 		SelectRandom();
 		// Passing -1 saves random mode, so later starts keep randomising.
 		SelectItem(-1);
@@ -82,11 +82,11 @@ public class UIShopWindow : UIWindow {
 			buff = Random.Range(0, items.Count);
 		} while (items[buff].IsUnlocked == false);
 
-		Singleton<GameManager>.Instance.SetSkin(items[buff].Skin);
+		GameManager.Instance.SetSkin(items[buff].Skin);
 	}
 
 	public void OnBackClick() {
-		Singleton<AudioManager>.Instance.PlaySound("Tap");
+		AudioManager.Instance.PlaySound("Tap");
 		Hide();
 	}
 

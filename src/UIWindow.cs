@@ -22,7 +22,7 @@ public class UIWindow : MonoBehaviour
         get
         {
             if (controller == null)
-                controller = Singleton<UIManager>.Instance;
+                controller = UIManager.Instance;
 
             return controller;
         }
