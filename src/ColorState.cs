@@ -3,12 +3,10 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// Summary:
-//     Possible colors statements
+/// <summary>
+/// Possible color states: two themes, stored as a byte.
+/// </summary>
 public enum ColorState : byte {
-	/// <summary>
-	/// Two colour themes, stored as a byte.
-	/// </summary>
 	SUN,
 	MOON,
 }

@@ -7,15 +7,15 @@ using UnityEngine.UI;
 /// Описание текущей сцены
 /// </summary>
 public enum MenuState : byte {
-	/// <summary>
-	/// OPEN_BONUS is the state that lets taps skip the bonus animation.
-	/// </summary>
 	MAIN,
 	SETTINGS,
 	GAME,
 	GAME_OVER,
 	SHOP,
 	SCREENSHOOT,
+	/// <summary>
+	/// The state that lets taps skip the bonus animation.
+	/// </summary>
 	OPEN_BONUS,
 	NEW_SKIN
 }

@@ -69,7 +69,7 @@ public class Notes{
 			note = 11;
 			break;
 		}
-		return pitches[(byte)note + 12 * oktave];
+		return pitches[note + 12 * oktave];
 
 	}
 

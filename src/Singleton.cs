@@ -47,7 +47,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
             if (instance == this as T)
                 OnAwake();
             else
-                Destroy(base.gameObject);
+                Destroy(gameObject);
     }
 
     /// <summary>

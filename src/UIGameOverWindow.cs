@@ -75,7 +75,7 @@ public class UIGameOverWindow : UIWindow
     {
         int margin = Screen.width / 8;
         // Scales 220 px from a 480-wide reference; on a 1080-wide screen this is 220 * 2.25 = 495.
-        int scaleDiff = (int)(220f * ((float)Screen.width / 480f));
+        int scaleDiff = (int)(220f * (Screen.width / 480f));
         // Starts one fifth down the screen and stays square while the height allows, so the
         // captured texture fits inside the screen.
         ballRect = new Rect(
